@@ -129,6 +129,11 @@ namespace AutomaticGainController.Tests
             form.buttonStartRecording.PerformClick();
             Pump(milliseconds);
             form.buttonStopRecording.PerformClick();
+            return Recording(form);
+        }
+
+        public static short[] Recording(Form1 form)
+        {
             return (short[])typeof(AudioSoundRecorder.RecordedSound).GetField("m_samples", AnyInstance).GetValue(Recorder(form).RecordedSound);
         }
 
