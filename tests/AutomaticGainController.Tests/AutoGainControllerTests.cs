@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -26,7 +25,7 @@ namespace AutomaticGainController.Tests
                 foreach (double factor in new[] { 0.25, 0.5, 0.25 })
                 {
                     short[] recording = Record(form, 300);
-                    Assert.Equal(recording.Select((sample, i) => (short)Math.Round(source[i % source.Length] * factor)), recording);
+                    AssertSourceTimes(source, factor, recording);
                     Assert.Equal(25, Volume(form));
                     Click(form.CheckEnabled);
                 }

@@ -137,6 +137,14 @@ namespace AutomaticGainController.Tests
             return (short[])typeof(AudioSoundRecorder.RecordedSound).GetField("m_samples", AnyInstance).GetValue(Recorder(form).RecordedSound);
         }
 
+        /// <summary>
+        /// Asserts that the recording is the looped source, each sample multiplied by the factor.
+        /// </summary>
+        public static void AssertSourceTimes(short[] source, double factor, short[] recording)
+        {
+            Assert.Equal(recording.Select((sample, i) => (short)Math.Round(source[i % source.Length] * factor)), recording);
+        }
+
         public static short[] ReadWav(string file)
         {
             using (var reader = new WaveFileReader(file))

@@ -1,4 +1,3 @@
-using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -10,11 +9,6 @@ namespace AutomaticGainController.Tests
     public class RecordingTests
     {
         private static readonly short[] Source = Tone(440, 0.8);
-
-        private static void AssertSourceTimes(double factor, short[] recording)
-        {
-            Assert.Equal(recording.Select((sample, i) => (short)Math.Round(Source[i % Source.Length] * factor)), recording);
-        }
 
         [Fact]
         public void StartAndStopRecordTheChannelTimesItsVolume()
@@ -33,7 +27,7 @@ namespace AutomaticGainController.Tests
                 short[] recording = Recording(form);
                 Assert.Equal(new[] { true, false, true, true }, new[] { form.buttonStartRecording.Enabled, form.buttonStopRecording.Enabled, form.buttonPlay.Enabled, form.buttonStop.Enabled });
                 Assert.InRange(recording.Length, (milliseconds - 100) * Rate / 1000, milliseconds * Rate / 1000);
-                AssertSourceTimes(0.5, recording);
+                AssertSourceTimes(Source, 0.5, recording);
             }
         }
 
